@@ -63,8 +63,8 @@ public static class Program
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string key = string.Join(" ", words);
         string answer = null;
-        bool counted = words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _);
-        float count = counted ? float.Parse(words[1], CultureInfo.InvariantCulture) : 0;
+        float count = 0;
+        bool counted = words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out count);
 
         if (counted && (words[0] == "left" || words[0] == "right"))
         {

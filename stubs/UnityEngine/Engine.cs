@@ -57,7 +57,7 @@ namespace UnityEngine
     // Every frame is one fixed step long.
     public static class Time
     {
-        public static float deltaTime = 0.02f;
+        public static readonly float deltaTime = 0.02f;
         internal static float time;
     }
 
