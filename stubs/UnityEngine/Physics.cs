@@ -70,9 +70,9 @@ namespace UnityEngine
         public int value;
     }
 
+    // The game only gives impulses.
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
@@ -145,7 +145,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity = velocity + (mode == ForceMode2D.Impulse ? force : force * Time.deltaTime);
+            velocity = velocity + force;
         }
 
         internal void fall()
