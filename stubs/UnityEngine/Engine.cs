@@ -3,6 +3,7 @@
 // the example call.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -26,31 +27,28 @@ namespace UnityEngine
 
         static void starts()
         {
-            foreach (GameObject gameObject in GameObject.active())
+            foreach (MonoBehaviour behaviour in live())
             {
-                foreach (MonoBehaviour behaviour in gameObject.behaviours())
+                if (behaviour.awoken && !behaviour.started)
                 {
-                    if (behaviour.awoken && !behaviour.started)
-                    {
-                        behaviour.started = true;
-                        behaviour.send("Start");
-                    }
+                    behaviour.started = true;
+                    behaviour.send("Start");
                 }
             }
         }
 
         static void send(string message)
         {
-            foreach (GameObject gameObject in GameObject.active())
+            foreach (MonoBehaviour behaviour in live().Where(behaviour => behaviour.started))
             {
-                foreach (MonoBehaviour behaviour in gameObject.behaviours())
-                {
-                    if (behaviour.started)
-                    {
-                        behaviour.send(message);
-                    }
-                }
+                behaviour.send(message);
             }
+        }
+
+        // The behaviours of the active objects, each object's taken when it is reached.
+        static IEnumerable<MonoBehaviour> live()
+        {
+            return GameObject.active().SelectMany(gameObject => gameObject.behaviours());
         }
     }
 
