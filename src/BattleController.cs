@@ -29,14 +29,14 @@ public class BattleController : MonoBehaviour
     }
 
     /// <summary>
-    /// The 100 values shown must match the health and magic passed to the Enemy constructor.
+    /// Shows the new enemy's full health and magic.
     /// </summary>
     void setupEnemy()
     {
         // constructor - name, health, mp, attack, mAttack
         enemy = new Enemy("Bad Man", 100, 100, 5, 5);
-        BattleScreen.instance.updateEnemyHealth(100);
-        BattleScreen.instance.updateEnemyMagic(100);
+        BattleScreen.instance.updateEnemyHealth(enemy.maxHealth);
+        BattleScreen.instance.updateEnemyMagic(enemy.maxMp);
     }
 
     /// <summary>
@@ -49,8 +49,8 @@ public class BattleController : MonoBehaviour
         Debug.Log("Game Reset");
 
         BattleScreen.instance.updateStatus(string.Empty);
-        BattleScreen.instance.updateEnemyHealth(100);
-        BattleScreen.instance.updateEnemyMagic(100);
+        BattleScreen.instance.updateEnemyHealth(enemy.maxHealth);
+        BattleScreen.instance.updateEnemyMagic(enemy.maxMp);
 
         BattleScreen.instance.updatePlayerHealth(PlayerBattleScript.instance.currentHealth);
         BattleScreen.instance.updatePlayerMagic(PlayerBattleScript.instance.getMagicPoints());
