@@ -79,9 +79,9 @@ public class BattleScreen : MonoBehaviour
         potionTextButton.text = "\n (x" + amount + ")";
     }
 
-    public void updateStatus(int value, string player)
+    public void updateStatus(int value, string attacker)
     {
-        status.text = player + " deals " + value + " damage!";
+        status.text = attacker + " deals " + value + " damage!";
     }
 
     public void updateStatus(string message)
