@@ -49,9 +49,7 @@ public class PlayerBattleScript : MonoBehaviour
     public int meleeAttack()
     {
         // The upper bound is exclusive, so with attackPower 10 damage is 1 to 9.
-        int value = Random.Range(1, attackPower);
-
-        return value;
+        return Random.Range(1, attackPower);
     }
 
     /// <summary>
