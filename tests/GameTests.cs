@@ -210,14 +210,14 @@ public class GameTests
         Assert.Contains("scene 1 Menu", run("scene 1"));
         Assert.Contains("scene 2 Level1", run("scene Level1"));
         PlayerBehaviour first = PlayerBehaviour.instance;
-        run("right 200", "kill", "right 30", "wait 2");
+        run("right 200", "kill", "right 300");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         Assert.NotSame(first, PlayerBehaviour.instance);
 
         run("right 200", "kill", "right 15", "jump", "right 60", "right 300", "kill", "right 150");
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
         first = PlayerBehaviour.instance;
-        run("right 200", "kill", "right 30", "wait 2");
+        run("right 200", "kill", "right 300");
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
         Assert.NotSame(first, PlayerBehaviour.instance);
 

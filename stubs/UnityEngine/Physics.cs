@@ -137,8 +137,8 @@ namespace UnityEngine
         }
     }
 
-    // Bodies have unit mass, fall under gravity and come to rest on top of colliders that are not
-    // triggers.
+    // Bodies have unit mass, fall under gravity, come to rest on top of colliders that are not
+    // triggers and are pushed out of their sides.
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
@@ -156,10 +156,20 @@ namespace UnityEngine
             transform.localPosition = transform.localPosition + (Vector3)(velocity * Time.deltaTime);
             foreach (Collider2D ground in Collider2D.active())
             {
-                if (!ground.isTrigger && ground.gameObject != gameObject && velocity.y <= 0 && bottom >= ground.max.y - 0.01f && own.overlaps(ground))
+                if (ground.isTrigger || ground.gameObject == gameObject || !own.overlaps(ground))
+                {
+                    continue;
+                }
+                if (velocity.y <= 0 && bottom >= ground.max.y - 0.01f)
                 {
                     transform.localPosition.y += ground.max.y - own.min.y;
                     velocity.y = 0;
+                }
+                else if (own.min.y < ground.max.y - 0.01f)
+                {
+                    // A body moved into a side is pushed back out by the shorter way.
+                    float left = own.max.x - ground.min.x, right = ground.max.x - own.min.x;
+                    transform.localPosition.x += left < right ? -left : right;
                 }
             }
         }
